@@ -27,7 +27,7 @@ namespace App.Windows {
 		/// Places the view at origin and lays it out; an empty or null fileName throws before the
 		/// view is touched further, but the view is read first.
 		/// </summary>
-		public AttachedFileController(int index, string fileName, PointF origin)
+		public AttachedFileController(int index, string fileName, PointF origin) : this()
 		{
 			var view = AttachedFileView;
 			if (string.IsNullOrEmpty(fileName))

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+
+// Each test starts the program; under Mono a child started alongside another holds its pipes open, so one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>
+	/// Runs the built program as a user does: from a copy of its output folder with the given
+	/// appSettings, the input typed on its console, and http_proxy pointed at a listener on this
+	/// machine that records each request line and answers with Answer.
+	/// </summary>
+	sealed class Wizard : IDisposable
+	{
+		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "wizard-" + Guid.NewGuid().ToString("N"));
+		public readonly List<string> Requests = new List<string>();
+		public string Answer = "ok";
+		public int ExitCode;
+		public string Screen;
+		public string Log;
+
+		public Wizard(params string[] settings)
+		{
+			var bin = AppDomain.CurrentDomain.BaseDirectory;
+			foreach (var file in new[] { "SupportWizard.exe", "Stubs.dll", "Info.plist" }
+				.Concat(Directory.GetFiles(Path.Combine(bin, "Resources")).Select(f => Path.Combine("Resources", Path.GetFileName(f)))))
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Folder, file)));
+				File.Copy(Path.Combine(bin, file), Path.Combine(Folder, file));
+			}
+			var config = XDocument.Load(Path.Combine(bin, "SupportWizard.exe.config"));
+			config.Descendants("specifiedPickupDirectory").Single().SetAttributeValue("pickupDirectoryLocation", MailFolder);
+			foreach (var setting in settings.Select(s => s.Split(new[] { '=' }, 2)))
+			{
+				config.Descendants("add").Where(a => (string)a.Attribute("key") == setting[0]).Remove();
+				config.Descendants("appSettings").Single().Add(new XElement("add", new XAttribute("key", setting[0]), new XAttribute("value", setting[1])));
+			}
+			config.Save(Path.Combine(Folder, "SupportWizard.exe.config"));
+			listener.Start();
+			_ = Serve();
+		}
+
+		public string MailFolder { get { return Path.Combine(Folder, "mail"); } }
+		public string Address { get { return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port; } }
+		public string[] Mails { get { return Directory.Exists(MailFolder) ? Directory.GetFiles(MailFolder).Select(File.ReadAllText).ToArray() : new string[0]; } }
+
+		/// <summary>The screen printed last, before the end of input.</summary>
+		public string LastScreen { get { return Screen.Substring(Screen.LastIndexOf("== ", StringComparison.Ordinal)); } }
+
+		public Wizard Run(string reason, params string[] lines)
+		{
+			var start = new ProcessStartInfo("mono", "SupportWizard.exe " + reason)
+			{
+				WorkingDirectory = Folder, UseShellExecute = false,
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+			};
+			start.EnvironmentVariables["http_proxy"] = Address;
+			start.EnvironmentVariables.Remove("no_proxy");
+			using (var process = Process.Start(start))
+			{
+				var output = process.StandardOutput.ReadToEndAsync();
+				var error = process.StandardError.ReadToEndAsync();
+				process.StandardInput.Write(string.Concat(lines.Select(line => line + "\n")));
+				process.StandardInput.Close();
+				if (!process.WaitForExit(60000))
+				{
+					process.Kill();
+				}
+				Screen = output.Result;
+				Log = error.Result;
+				ExitCode = process.ExitCode;
+			}
+			return this;
+		}
+
+		async Task Serve()
+		{
+			while (true)
+			{
+				using (var client = await listener.AcceptTcpClientAsync())
+				using (var stream = client.GetStream())
+				{
+					var reader = new StreamReader(stream);
+					var request = await reader.ReadLineAsync();
+					while (!string.IsNullOrEmpty(await reader.ReadLineAsync()))
+					{
+					}
+					lock (Requests)
+					{
+						Requests.Add(request);
+					}
+					var body = Encoding.UTF8.GetBytes(Answer);
+					var head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+					await stream.WriteAsync(head, 0, head.Length);
+					await stream.WriteAsync(body, 0, body.Length);
+				}
+			}
+		}
+
+		public void Dispose()
+		{
+			listener.Stop();
+			Directory.Delete(Folder, true);
+		}
+	}
+}
