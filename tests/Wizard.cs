@@ -9,9 +9,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 
-// Each test starts the program; under Mono a child started alongside another holds its pipes open, so one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
 	/// <summary>

@@ -38,9 +38,6 @@ namespace MonoMac.Foundation
 
 	public class NSObject : IDisposable
 	{
-		public NSObject() { }
-		public NSObject(IntPtr handle) { }
-		public NSObject(NSCoder coder) { }
 		public virtual void AwakeFromNib() { }
 		public void Dispose() { }
 	}

@@ -27,7 +27,11 @@ namespace MonoMac.AppKit
 			SynchronizationContext.SetSynchronizationContext(Loop);
 		}
 
-		/// <summary>Runs until Stop or the end of input; returns the code given to Stop, else 1.</summary>
+		/// <summary>
+		/// Runs until Stop or the end of input, then ends the process with the code given to Stop, else
+		/// 1, as Cocoa's terminate does: a return can leave Mono waiting up to a minute at exit for a
+		/// thread pool worker after an HTTP request.
+		/// </summary>
 		public static int Main(string[] args)
 		{
 			var application = SharedApplication;
@@ -47,6 +51,7 @@ namespace MonoMac.AppKit
 				}
 				Handle(line.Trim());
 			}
+			Environment.Exit(application.exitCode);
 			return application.exitCode;
 		}
 
