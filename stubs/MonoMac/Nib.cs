@@ -44,7 +44,6 @@ namespace MonoMac.AppKit
 		NSView view;
 		bool loaded;
 
-		public NSViewController() { }
 		public NSViewController(IntPtr handle) { }
 		public NSViewController(NSCoder coder) { }
 		public NSViewController(string nibName, NSBundle bundle) { this.nibName = nibName; }

@@ -7,7 +7,7 @@ using MonoMac.Foundation;
 
 namespace MonoMac.AppKit
 {
-	public enum NSAlertButtonReturn { First = 1000, Second = 1001, Third = 1002 }
+	public enum NSAlertButtonReturn { First = 1000 }
 
 	public enum NSModalResponse { Cancel = 0, OK = 1 }
 
