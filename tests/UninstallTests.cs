@@ -18,7 +18,7 @@ namespace Tests
 				Assert.Equal(new[] { "== Uninstall ==", "1 NSView", "" }, new[] { lines[0], lines[1], lines[3] });
 				Assert.StartsWith("2 WebView: ", lines[2]);
 				Assert.EndsWith(page, lines[2]);
-				Assert.Contains(wizard.Requests, r => r.StartsWith("GET http://stats.example/scripts/request.php?a=save_statistic_ex&version=public.app-category.utilities&type=Void&event=Example%20App&action=Event&serial="));
+				Assert.Contains(wizard.Requests, r => r.StartsWith("GET https://stats.example:443/scripts/request.php?a=save_statistic_ex&version=1.0&type=Void&event=Example+App&action=Event&serial="));
 			}
 		}
 
@@ -36,11 +36,11 @@ namespace Tests
 		[Fact]
 		public void SubmitUninstallForm_SendsTheDetailedReportBeforeTheEnd()
 		{
-			using (var wizard = new Wizard().Run("Uninstall", "js app.submitUninnstallForm(\"too slow\",\"me & you\",\"1,3\")", "js app.closeAndRemove()"))
+			using (var wizard = new Wizard("ProductName=Tom & Jerry").Run("Uninstall", "js app.submitUninnstallForm(\"too slow\",\"me & you\",\"1,3\")", "js app.closeAndRemove()"))
 			{
-				Assert.Contains("statistics: ReportSend Example App UserTextInput=me & you Attachment=too slow Error=1,3", wizard.Log);
+				Assert.Contains("statistics: ReportSend Tom & Jerry UserTextInput=me & you Attachment=too slow Error=1,3", wizard.Log);
 				var report = wizard.Requests.Single(r => r.Contains("action=SucresFeedback"));
-				Assert.Matches(@"&serial=[0-9a-f]+&attr_file=too\+slow&attr_comment=1%2c3&device_id=3927&attr_email=me\+%26\+you HTTP/1.1$", report);
+				Assert.Matches(@"^GET https://stats.example:443/scripts/request.php\?a=save_statistic_ex&version=1.0&type=Void&event=Tom\+%26\+Jerry&action=SucresFeedback&serial=[0-9a-f]+&attr_file=too\+slow&attr_comment=1%2c3&device_id=3927&attr_email=me\+%26\+you HTTP/1.1$", report);
 			}
 		}
 

@@ -4,7 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -14,10 +16,14 @@ namespace Tests
 	/// <summary>
 	/// Runs the built program as a user does: from a copy of its output folder with the given
 	/// appSettings, the input typed on its console, and http_proxy pointed at a listener on this
-	/// machine that records each request line and answers with Answer.
+	/// machine that records each request line and answers with Answer. An HTTPS request comes
+	/// through a tunnel that the listener ends with a certificate for stats.example, which the
+	/// program trusts from the user store in Folder (XDG_CONFIG_HOME); it is recorded with the
+	/// tunnel's address.
 	/// </summary>
 	sealed class Wizard : IDisposable
 	{
+		static readonly X509Certificate2 Certificate = new X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stats.example.pfx"), "");
 		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "wizard-" + Guid.NewGuid().ToString("N"));
 		public readonly List<string> Requests = new List<string>();
@@ -43,6 +49,10 @@ namespace Tests
 				config.Descendants("appSettings").Single().Add(new XElement("add", new XAttribute("key", setting[0]), new XAttribute("value", setting[1])));
 			}
 			config.Save(Path.Combine(Folder, "SupportWizard.exe.config"));
+			// Mono finds a trusted certificate by OpenSSL's hash of its subject, 12632659 for CN=stats.example.
+			var trust = Directory.CreateDirectory(Path.Combine(Folder, ".mono", "new-certs", "Trust")).FullName;
+			File.WriteAllText(Path.Combine(trust, "12632659.0"), "-----BEGIN CERTIFICATE-----\n"
+				+ Convert.ToBase64String(Certificate.RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
 			listener.Start();
 			_ = Serve();
 		}
@@ -62,6 +72,7 @@ namespace Tests
 				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
 			};
 			start.EnvironmentVariables["http_proxy"] = Address;
+			start.EnvironmentVariables["XDG_CONFIG_HOME"] = Folder;
 			start.EnvironmentVariables.Remove("no_proxy");
 			using (var process = Process.Start(start))
 			{
@@ -85,12 +96,17 @@ namespace Tests
 			while (true)
 			{
 				using (var client = await listener.AcceptTcpClientAsync())
-				using (var stream = client.GetStream())
 				{
-					var reader = new StreamReader(stream);
-					var request = await reader.ReadLineAsync();
-					while (!string.IsNullOrEmpty(await reader.ReadLineAsync()))
+					Stream stream = client.GetStream();
+					var request = await ReadHead(stream);
+					if (request.StartsWith("CONNECT "))
 					{
+						var established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+						await stream.WriteAsync(established, 0, established.Length);
+						var tls = new SslStream(stream);
+						await tls.AuthenticateAsServerAsync(Certificate);
+						stream = tls;
+						request = (await ReadHead(stream)).Replace(" /", " https://" + request.Split(' ')[1] + "/");
 					}
 					lock (Requests)
 					{
@@ -102,6 +118,17 @@ namespace Tests
 					await stream.WriteAsync(body, 0, body.Length);
 				}
 			}
+		}
+
+		/// <summary>The request line; the headers after it are read and dropped.</summary>
+		static async Task<string> ReadHead(Stream stream)
+		{
+			var reader = new StreamReader(stream);
+			var request = await reader.ReadLineAsync();
+			while (!string.IsNullOrEmpty(await reader.ReadLineAsync()))
+			{
+			}
+			return request;
 		}
 
 		public void Dispose()

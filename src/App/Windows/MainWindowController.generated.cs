@@ -127,8 +127,8 @@ namespace App.Windows
 					StatisticsReporter.TrackEventName(productName));
 			}
 
-			// A construction failure is only logged. feedbackManager then stays null, and any
-			// later send through it would fail.
+			// A construction failure is only logged. feedbackManager then stays null, and Send
+			// shows the unexpected-error message.
 			try
 			{
 				feedbackManager = new Util.Net.FeedbackManager(appName, productName);
@@ -154,6 +154,12 @@ namespace App.Windows
 		private async void SendButtonClick(MonoMac.Foundation.NSObject sender)
 		{
 			StatisticsReporter.TrackAction(Util.Statistics.EventParameter.SendButtonClick);
+
+			if (feedbackManager == null)
+			{
+				this.ShowMessage(((SupportWizard.SendingResultStrings.UnexpectedError)).AsString());
+				return;
+			}
 
 			if (attachmentsEnabled)
 			{

@@ -18,10 +18,10 @@ namespace App.Windows
         (() => ((CyanApplication)AppHost.Application).StatisticsController);
         
         /// <summary>
-        /// Reads the LSApplicationCategoryType key of the main bundle's Info dictionary as the
-        /// version sent with each request; evaluated once.
+        /// Reads the CFBundleShortVersionString key of the main bundle's Info dictionary as the
+        /// version sent with each request (empty when absent); evaluated once.
         /// </summary>
-        static Lazy<string> VersionLazy = new Lazy<string>(() => NSBundle.MainBundle.ObjectForInfoDictionary("LSApplicationCategoryType").ToString());
+        static Lazy<string> VersionLazy = new Lazy<string>(() => NSBundle.MainBundle.ObjectForInfoDictionary("CFBundleShortVersionString")?.ToString());
         static string Version { get { return VersionLazy.Value; } } 
 
         public static string SerialNumber { get { return IOKit.SerialNumber; } }
@@ -104,10 +104,10 @@ namespace App.Windows
         static void ReportRequest(string name, string typeOfRequest, string email, string file, string error, string deviceid) {
             try {
                 var serial = SerialNumber;
-                string request = string.Format("http://stats.example/scripts/request.php?a=save_statistic_ex&version={0}&type={1}&event={2}&action={3}&serial={4}", 
-                    Version, StatisticType.Void, name, typeOfRequest, Crypt.EncodeSerial(serial));
+                string request = string.Format("https://stats.example/scripts/request.php?a=save_statistic_ex&version={0}&type={1}&event={2}&action={3}&serial={4}", 
+                    Version, StatisticType.Void, System.Web.HttpUtility.UrlEncode(name), typeOfRequest, Crypt.EncodeSerial(serial));
 
-                // Selects the default encoder before UrlEncode is called below.
+                // Selects the default encoder before the optional fields are URL-encoded below.
                 System.Web.Util.HttpEncoder.Current = System.Web.Util.HttpEncoder.Default;
                 if (!string.IsNullOrEmpty(file))
                 {
