@@ -1,6 +1,5 @@
 using System;
 using Util;
-using Util.Cyan;
 using Util.Scripting.JavaScript;
 using Util.MonoMac.WebKit;
 using MonoMac.Foundation;
@@ -22,8 +21,8 @@ namespace App.Windows
 		
 		public ApplicationScript(AppHost application, IWizardController navigation) 
 		{
-			var checkedApplication = Check.ArgumentNotNull(application, "application");
-			var checkedNavigation = Check.ArgumentNotNull(navigation, "navigation");
+			Check.ArgumentNotNull(application, "application");
+			Check.ArgumentNotNull(navigation, "navigation");
 			appHost = application;
 			controller = navigation;
 		}
@@ -32,14 +31,12 @@ namespace App.Windows
 		void CloseAndRemove() 
 		{
 			controller.CloseWindow(0);
-			return;
 		}
 
 		[JsMethod("closeAndRestore")]
 		void CloseAndRestore()
 		{
 			controller.CloseWindow(RestoreResult);
-			return;
 		}
 
 		/// <summary>
@@ -49,7 +46,6 @@ namespace App.Windows
 		void SubmitUninstallForm([JsParameter("uninstallReason", typeof(string))] NSObject uninstallReason, [JsParameter("userComment", typeof(string))] NSObject userComment, [JsParameter("selectedCheckBoxes", typeof(string))] NSObject selectedCheckBoxes)
 		{
 			Call<string, string, string>(controller.SubmitUninstallFeedback, uninstallReason, userComment, selectedCheckBoxes);
-			return;
 		}
 
 		[JsMethod("getIssues")]
@@ -71,18 +67,16 @@ namespace App.Windows
 		{
 			// Posted to the main thread context so the controller runs there instead of on the
 			// script callback.
-			Util.Threading.Extensions.Post(((CyanApplication)appHost).MainThreadContext, delegate
+			Util.Threading.Extensions.Post(appHost.MainThreadContext, delegate
 			{
 				Call<string>(controller.SendMessage, uri);
 			});
-			return;
 		}
 
 		[JsMethod("openUriInWebBrowser:a1")]
 		void OpenUriInWebBrowser([JsParameter("uri", typeof(string))] NSObject uri) 
 		{
 			Call<string>(appHost.OpenUriInWebBrowser, uri);
-			return;
 		}
 	}
 }

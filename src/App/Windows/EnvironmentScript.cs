@@ -16,7 +16,7 @@ namespace App.Windows
 		public EnvironmentScript(ApplicationScript script) 
 		{
 			// Null script is rejected; the parameter name reported is jsApplicationController.
-			var checkedScript = Check.ArgumentNotNull(script, "jsApplicationController");
+			Check.ArgumentNotNull(script, "jsApplicationController");
 			applicationScript = script;
 		}
 

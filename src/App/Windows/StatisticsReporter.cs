@@ -15,7 +15,7 @@ namespace App.Windows
         /// initialization.
         /// </summary>
         static readonly Lazy<AppStatistics> StatisticsLazy = new Lazy<AppStatistics> 
-        (() => ((CyanApplication)AppHost.Application).StatisticsController);
+        (() => AppHost.Application.StatisticsController);
         
         /// <summary>
         /// Reads the CFBundleShortVersionString key of the main bundle's Info dictionary as the
@@ -35,7 +35,7 @@ namespace App.Windows
         /// </summary>
         public static void TrackEvent(string functionName, string fileName)
         {
-            var checkedFunctionName = Check.ArgumentNotEmpty(functionName, "functionName");
+            Check.ArgumentNotEmpty(functionName, "functionName");
             Check.ArgumentNotEmpty(fileName, "fileName");
             StatisticsController.Append(EventKey.ReportUploadFiles, functionName,  EventParameter.FileName, fileName);
 
@@ -56,7 +56,7 @@ namespace App.Windows
 
         public static void TrackLaunch(string name, SupportWizardLaunchReason reason)
         {
-            var checkedName = Check.ArgumentNotEmpty(name, "name");
+            Check.ArgumentNotEmpty(name, "name");
             StatisticsController.Append(EventKey.SupportWizardLaunch, name, EventParameter.Reason, reason.ToString());
         }
 
@@ -70,10 +70,10 @@ namespace App.Windows
         /// </summary>
         public static void TrackFeedback(string name, string email, string file, string error)
         {
-            var checkedName = Check.ArgumentNotEmpty(name, "name");
-            var checkedEmail = Check.ArgumentNotNull(email, "email");
+            Check.ArgumentNotEmpty(name, "name");
+            Check.ArgumentNotNull(email, "email");
             Check.ArgumentNotNull(file, "file");
-            var checkedError = Check.ArgumentNotNull(error, "error");
+            Check.ArgumentNotNull(error, "error");
             StatisticsController.Append(EventKey.ReportSend, name, EventParameter.UserTextInput, email, EventParameter.Attachment, file, EventParameter.Error, error);
         }
 
@@ -83,17 +83,17 @@ namespace App.Windows
         /// </summary>
         public static void TrackFeedbackDetailed(string name, string email, string file, string error, string deviceid) {
 
-            var checkedName = Check.ArgumentNotEmpty(name, "name");
-            var checkedEmail = Check.ArgumentNotNull(email, "email");
+            Check.ArgumentNotEmpty(name, "name");
+            Check.ArgumentNotNull(email, "email");
             Check.ArgumentNotNull(file, "file");
-            var checkedError = Check.ArgumentNotNull(error, "error");
-            var checkedDeviceId = Check.ArgumentNotNull(deviceid, "deviceid");
+            Check.ArgumentNotNull(error, "error");
+            Check.ArgumentNotNull(deviceid, "deviceid");
             ReportRequest(name, "SucresFeedback", email, file, error, deviceid);
         }
 
         public static void TrackEventName(string name)
         {
-            var checkedName = Check.ArgumentNotEmpty(name, "name");
+            Check.ArgumentNotEmpty(name, "name");
             ReportRequest(name, "Event", string.Empty, string.Empty, string.Empty, string.Empty);
         }
 

@@ -86,16 +86,16 @@ namespace App.Windows
 
 		public override void AwakeFromNib()
 		{
-			Util.IO.Log.Trace((EncodedStrings.Get(1)));
+			Util.IO.Log.Trace(EncodedStrings.Get(1));
 			base.AwakeFromNib();
 			window = SupportWindow;
 			InitializeControls();
-			Util.IO.Log.Trace((EncodedStrings.Get(8)));
+			Util.IO.Log.Trace(EncodedStrings.Get(8));
 		}
 
 		public override void WindowDidLoad()
 		{
-			Util.IO.Log.Trace((EncodedStrings.Get(1)));
+			Util.IO.Log.Trace(EncodedStrings.Get(1));
 			base.WindowDidLoad();
 
 			var application = AppHost.Current;
@@ -135,12 +135,12 @@ namespace App.Windows
 			}
 			catch (Exception e)
 			{
-				Util.IO.Log.Warn((EncodedStrings.Get(32)), e);
+				Util.IO.Log.Warn(EncodedStrings.Get(32), e);
 				StatisticsReporter.TrackException(e,
-					(EncodedStrings.Get(71)));
+					EncodedStrings.Get(71));
 			}
 
-			Util.IO.Log.Trace((EncodedStrings.Get(8)));
+			Util.IO.Log.Trace(EncodedStrings.Get(8));
 		}
 
 		[MonoMac.Foundation.Action("FileOpenClick:")]
@@ -157,7 +157,7 @@ namespace App.Windows
 
 			if (feedbackManager == null)
 			{
-				this.ShowMessage(((SupportWizard.SendingResultStrings.UnexpectedError)).AsString());
+				this.ShowMessage(SupportWizard.SendingResultStrings.UnexpectedError.AsString());
 				return;
 			}
 
@@ -193,7 +193,7 @@ namespace App.Windows
 				if (!Util.ExtensionMethods.IsEmailCorrect(email))
 				{
 					Indicator.StopAnimation(this);
-					this.ShowMessage(((SupportWizard.SendingResultStrings.UncorrectInformation)).AsString());
+					this.ShowMessage(SupportWizard.SendingResultStrings.UncorrectInformation.AsString());
 					this.SetButtonsEnabled(true);
 					return;
 				}
@@ -207,7 +207,7 @@ namespace App.Windows
 
 				if (!attachedFiles.Any())
 				{
-					this.ShowMessage(((SupportWizard.SendingResultStrings.UncorrectInformation)).AsString());
+					this.ShowMessage(SupportWizard.SendingResultStrings.UncorrectInformation.AsString());
 					this.SetButtonsEnabled(true);
 					return;
 				}
@@ -242,7 +242,7 @@ namespace App.Windows
 
 			if (!taskResult)
 			{
-				this.ShowMessage(((SupportWizard.SendingResultStrings.UnexpectedError)).AsString());
+				this.ShowMessage(SupportWizard.SendingResultStrings.UnexpectedError.AsString());
 			}
 			else
 			{
@@ -283,7 +283,7 @@ namespace App.Windows
 				if (!Util.ExtensionMethods.IsEmailCorrect(email))
 				{
 					Indicator.StopAnimation(this);
-					this.ShowMessage(((SupportWizard.SendingResultStrings.UncorrectInformation)).AsString());
+					this.ShowMessage(SupportWizard.SendingResultStrings.UncorrectInformation.AsString());
 					this.SetButtonsEnabled(true);
 					return;
 				}
@@ -297,7 +297,7 @@ namespace App.Windows
 
 				if (string.IsNullOrEmpty(description))
 				{
-					this.ShowMessage(((SupportWizard.SendingResultStrings.UncorrectInformation)).AsString());
+					this.ShowMessage(SupportWizard.SendingResultStrings.UncorrectInformation.AsString());
 					this.SetButtonsEnabled(true);
 					return;
 				}
@@ -325,7 +325,7 @@ namespace App.Windows
 
 			if (!taskResult)
 			{
-				this.ShowMessage(((SupportWizard.SendingResultStrings.UnexpectedError)).AsString());
+				this.ShowMessage(SupportWizard.SendingResultStrings.UnexpectedError.AsString());
 			}
 			else
 			{
@@ -376,10 +376,10 @@ namespace App.Windows
 		/// </summary>
 		private void ShowMessage(MonoMac.AppKit.NSWindow parentWindow, string text)
 		{
-			Util.IO.Log.Trace((EncodedStrings.Get(1)));
+			Util.IO.Log.Trace(EncodedStrings.Get(1));
 			messageAlert.MessageText = text;
-			var result = messageAlert.RunSheetModal(parentWindow);
-			Util.IO.Log.Trace((EncodedStrings.Get(8)));
+			messageAlert.RunSheetModal(parentWindow);
+			Util.IO.Log.Trace(EncodedStrings.Get(8));
 		}
 
 		private void SetButtonsEnabled(bool enabled)
@@ -410,13 +410,8 @@ namespace App.Windows
 
 			if (contentView != null)
 			{
-				var subviews = contentView.Subviews;
-				foreach (var view in subviews.Where(subview =>
-					{
-						var isNotWebView = subview as MonoMac.WebKit.WebView == null;
-						var isHidden = subview != null && isNotWebView;
-						return isHidden;
-					}))
+				foreach (var view in contentView.Subviews.Where(subview =>
+					subview != null && !(subview is MonoMac.WebKit.WebView)))
 				{
 					view.Hidden = true;
 				}
@@ -450,10 +445,10 @@ namespace App.Windows
 			}
 			catch (Exception e)
 			{
-				Util.IO.Log.Warn((EncodedStrings.Get(3694)), e);
+				Util.IO.Log.Warn(EncodedStrings.Get(3694), e);
 				var url = System.IO.Path.Combine(MonoMac.Foundation.NSBundle.MainBundle.ResourcePath,
-					(EncodedStrings.Get(3775)));
-				var uriResult = System.IO.Path.Combine(url, (EncodedStrings.Get(3782)));
+					EncodedStrings.Get(3775));
+				var uriResult = System.IO.Path.Combine(url, EncodedStrings.Get(3782));
 				uninstallWebView.SendMessage(uriResult);
 			}
 		}
@@ -506,17 +501,16 @@ namespace App.Windows
 			Send.Title = SupportWizard.WizardButtonStrings.Send.AsString();
 			Exit.Title = SupportWizard.WizardButtonStrings.Exit.AsString();
 			successAlert = new MonoMac.AppKit.NSAlert();
-			var no = successAlert.AddButton(SupportWizard.WizardButtonStrings.No.AsString());
-			var yes = successAlert.AddButton(SupportWizard.WizardButtonStrings.Yes.AsString());
+			successAlert.AddButton(SupportWizard.WizardButtonStrings.No.AsString());
+			successAlert.AddButton(SupportWizard.WizardButtonStrings.Yes.AsString());
 			successAlert.Icon = SupportWizard.WizardIcons.Succes.AsNSImage();
 			successAlert.MessageText = SupportWizard.SendingResultStrings.Succes.AsString() +
 															Environment.NewLine +
 															SupportWizard.WizardStrings.MoreReport.AsString();
 			emptyLetterAlert = new MonoMac.AppKit.NSAlert();
-			var back = emptyLetterAlert.AddButton(
+			emptyLetterAlert.AddButton(
 				SupportWizard.WizardButtonStrings.Back.AsString());
-			var sendAnyway =
-				emptyLetterAlert.AddButton(SupportWizard.WizardButtonStrings.SendAnyway.AsString());
+			emptyLetterAlert.AddButton(SupportWizard.WizardButtonStrings.SendAnyway.AsString());
 			emptyLetterAlert.Icon = SupportWizard.WizardIcons.Info.AsNSImage();
 			emptyLetterAlert.MessageText =
 				SupportWizard.SendingResultStrings.EmptyLetter.AsString();
@@ -529,7 +523,7 @@ namespace App.Windows
 		/// </summary>
 		private void CloseApplication()
 		{
-			Util.IO.Log.Trace((EncodedStrings.Get(1)));
+			Util.IO.Log.Trace(EncodedStrings.Get(1));
 
 			window.OrderOut(this);
 
@@ -546,9 +540,9 @@ namespace App.Windows
 			}
 
 			var application = AppHost.Current;
-			application.MainThreadContext.Post(() => ((Util.Cyan.CyanApplication)application).Close(this.exitCode));
+			application.MainThreadContext.Post(() => application.Close(this.exitCode));
 			
-			Util.IO.Log.Trace((EncodedStrings.Get(8)));
+			Util.IO.Log.Trace(EncodedStrings.Get(8));
 		}
 
 		public void SubmitUninstallFeedback(string body, string subject, string attachmentsText)
