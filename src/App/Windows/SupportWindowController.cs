@@ -24,7 +24,7 @@ namespace App.Windows
 		private static string forcedUninstallWebViewUri = string.Empty;
 
 		private readonly AppHost host;
-		private readonly EnvironmentScript viewPresenter;
+		private readonly EnvironmentScript environmentScript;
 		private readonly bool attachmentsEnabled =
 			AppHost.Current.IsAttachmentsEnabled;
 		private readonly System.Drawing.RectangleF attachmentRectangle =
@@ -55,7 +55,7 @@ namespace App.Windows
 		public SupportWindowController() : base(EncodedStrings.Get(300))
 		{
 			host = AppHost.Current;
-			viewPresenter = new EnvironmentScript(new ApplicationScript(host, this));
+			environmentScript = new EnvironmentScript(new ApplicationScript(host, this));
 		}
 
 		#endregion
@@ -76,11 +76,11 @@ namespace App.Windows
 			}
 		}
 
-		internal EnvironmentScript ViewPresenter
+		internal EnvironmentScript EnvironmentScript
 		{
 			get
 			{
-				return viewPresenter;
+				return environmentScript;
 			}
 		}
 
@@ -545,14 +545,14 @@ namespace App.Windows
 			Util.IO.Log.Trace(EncodedStrings.Get(8));
 		}
 
-		public void SubmitUninstallFeedback(string body, string subject, string attachmentsText)
+		public void SubmitUninstallFeedback(string reason, string comment, string selectedCheckBoxes)
 		{
 			var productName = host.ProductName;
-			StatisticsReporter.TrackFeedback(productName, subject, body, attachmentsText);
+			StatisticsReporter.TrackFeedback(productName, comment, reason, selectedCheckBoxes);
 			// The detailed report runs in the background and is awaited in CloseApplication. The
 			// plain TrackFeedback call runs synchronously first.
 			feedbackStatisticsTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
-				StatisticsReporter.TrackFeedbackDetailed(productName, subject, body, attachmentsText, EncodedStrings.Get(3927)));
+				StatisticsReporter.TrackFeedbackDetailed(productName, comment, reason, selectedCheckBoxes, EncodedStrings.Get(3927)));
 		}
 
 		/// <summary>
@@ -819,15 +819,15 @@ namespace App.Windows
 				{
 					// Only file URLs are kept. The check and the add both use this filtered array,
 					// not the raw panel result.
-					var enumerable = (from url in urls
+					var filePaths = (from url in urls
 									where url.IsFileUrl
 									select url.Path).ToArray();
-					if (CanAttachFiles(enumerable))
+					if (CanAttachFiles(filePaths))
 					{
 						// Duplicates of paths already attached are skipped. The count check above
 						// still counted them, so re-selecting attached files can be refused even
 						// though nothing would be added.
-						attachedFiles.AddRange(from path in enumerable
+						attachedFiles.AddRange(from path in filePaths
 																	where !attachedFiles.Contains(path)
 																	select path);
 						RefreshAttachmentsView();

@@ -10,7 +10,7 @@ namespace App.Windows
 		public UninstallWebView(WebView webView, SupportWindowController controller)
 		{
 			this.webView = webView;
-			controller.ViewPresenter.Connect(webView);
+			controller.EnvironmentScript.Connect(webView);
 		}
 
 		public void SendMessage(string url)
